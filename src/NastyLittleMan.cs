@@ -36,6 +36,8 @@ public class NastyLittleMan : MonoBehaviour
     {
         // Delay after first being seen before moving, 1 to 4 seconds.
         preMovementTimer = Random.Range(1f, 4f);
+        // A reset can stop DeathAnimation before it clears this.
+        didShrink = false;
     }
 
     // Update is called once per frame

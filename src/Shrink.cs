@@ -28,6 +28,8 @@ public class Shrink : MonoBehaviour
     {
         Debug.Log("shrink was reset");
         currentScale = 0;
+        // A death ends DoShrink inside the StartCoroutine call, which then stores its Coroutine here.
+        shrinkEffect = null;
     }
 
     // Update is called once per frame
