@@ -64,6 +64,110 @@ public class GameTests
     }
 
     [Fact]
+    public void MainMenuIgnoresKeysUntilArtAndTitleAreOpaque()
+    {
+        EngineHost.Load("MainMenu");
+        Wait(1);
+        EngineHost.Press(KeyCode.Space);
+        Wait(2.6f);
+        Assert.NotNull(GameObject.Find("Menu"));
+        Assert.True(Named("Art").GetComponent<Image>().color.a >= 1);
+        Assert.True(Named("Title").GetComponent<TextMeshProUGUI>().color.a >= 1);
+        EngineHost.Press(KeyCode.Space);
+        Wait(0.1f);
+        Assert.NotNull(GameObject.Find("Intro"));
+    }
+
+    [Fact]
+    public void IntroShowsItsCaptionsInOrderThenLoadsTheGame()
+    {
+        EngineHost.Load("IntroCutscene");
+        TextMeshProUGUI message = Named("Message").GetComponent<TextMeshProUGUI>();
+        List<string> captions = new List<string>();
+        Wait(0.1f);
+        Assert.True(Until(() =>
+        {
+            if (message.gameObject.activeSelf && captions.LastOrDefault() != message.text)
+            {
+                captions.Add(message.text);
+            }
+            return GameObject.Find("Player") != null;
+        }, 21));
+        Assert.Equal(new[] { "His spirit...\nNo longer contained...", "His vessel broken...", "Repair it!\nBanish him!" }, captions);
+    }
+
+    [Fact]
+    public void PlayerWalksAlongTheViewTurnsAndStopsWhilePaused()
+    {
+        EngineHost.Load("GameScene");
+        Walk(0, 1, 1);
+        AssertNear(new Vector3(0, 0, 2.5f), Player.transform.position);
+        Turn(90);
+        Walk(0, 1, 1);
+        AssertNear(new Vector3(2.5f, 0, 2.5f), Player.transform.position);
+        Assert.Equal(90, Camera.main.transform.rotation.eulerAngles.y, 1);
+        Assert.Equal(90, Player.transform.rotation.eulerAngles.y, 1);
+
+        Send("OnMouseLook", 0, -1000);
+        Wait(0.1f);
+        Assert.Equal(85, Camera.main.transform.rotation.eulerAngles.x, 1);
+
+        Player.SendMessage("MessageDie");
+        Send("OnMove", 0, 1);
+        Turn(90);
+        Wait(2);
+        AssertNear(new Vector3(2.5f, 0, 2.5f), Player.transform.position);
+        Assert.Equal(90, Camera.main.transform.rotation.eulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void EffigiesArePickedUpPlacedInTurnAndTheLastWins()
+    {
+        EngineHost.Load("GameScene");
+        GameObject first = Named("Effigy1"), second = Named("Effigy2");
+        Walk(1, 0, 1.6f);
+        Assert.False(first.transform.Find("Flare").gameObject.activeSelf);
+        Assert.True(Named("Path Light").activeSelf);
+        AssertNear(Named("Hand").transform.position, first.transform.position);
+        Assert.False(second.activeSelf);
+
+        Walk(0, 1, 1.6f);
+        AssertNear(new Vector3(3.7f, 1, 4), first.transform.position);
+        Assert.True(second.activeSelf);
+        Walk(-1, 0, 3.2f);
+        Assert.False(Named("Whisper").activeSelf);
+        Walk(1, 0, 3.2f);
+        AssertNear(new Vector3(4.3f, 1, 4), second.transform.position);
+        Wait(1.5f);
+        Assert.InRange(Named("Fade").GetComponent<Image>().color.a, 0.3f, 0.7f);
+        Assert.True(Until(() => GameObject.Find("Ending") != null, 2));
+    }
+
+    [Fact]
+    public void CreatureSpawnsOutOfViewMovesOnlyWhenSeenAndShrinksOnCatch()
+    {
+        EngineHost.Load("GameScene");
+        Turn(180);
+        Wait(7);
+        Assert.False(Creature.activeSelf);
+        Turn(180);
+        Assert.True(Until(() => Creature.activeSelf, 7));
+        Walk(-1, 0, 1.6f);
+        // From (-4, 0, 0) the Wall stands between the view and the creature.
+        Turn(146.3f);
+        Wait(5);
+        AssertNear(new Vector3(0, 0, -6), Creature.transform.position);
+
+        Turn(-146.3f);
+        Walk(1, 0, 1.6f);
+        Turn(180);
+        Assert.True(Until(() => Player.transform.localScale.x < 1, 8));
+        Wait(1.1f);
+        Assert.Equal(0.7f, Player.transform.localScale.x, 3);
+        Assert.Equal(2.5f * 0.7f, Player.currentMoveSpeed, 3);
+    }
+
+    [Fact]
     public void FourthCatchKillsAndResetsTheSceneAndTheCreatureCatchesAgain()
     {
         EngineHost.Load("GameScene");
@@ -89,5 +193,74 @@ public class GameTests
 
         Catch();
         Assert.Equal(0.7f, Player.transform.localScale.x, 3);
+    }
+
+    [Fact]
+    public void EndingFadesShakesFlashesShowsCreditsAndRReturnsToTheMenu()
+    {
+        EngineHost.Load("EndCutscene");
+        Image fade = Named("Fade").GetComponent<Image>();
+        GameObject spirit = Named("Spirit");
+        Wait(0.5f);
+        Assert.InRange(fade.color.a, 0.3f, 0.7f);
+        Wait(2.4f);
+        Assert.True(Vector3.Distance(new Vector3(0, 1.6f, 0), spirit.transform.position) > 0.5f);
+        Assert.True(Until(() => fade.gameObject.activeSelf && fade.color.r == 1 && fade.color.a > 0.5f, 1));
+        Assert.True(Until(() => !spirit.activeSelf, 3));
+        Assert.True(Until(() => Named("See You").activeSelf, 6));
+        Assert.False(Named("Credits").activeSelf);
+        Assert.True(Until(() => Named("Credits").activeSelf, 2.5f));
+        EngineHost.Press(KeyCode.R);
+        Wait(0.1f);
+        Assert.NotNull(GameObject.Find("Menu"));
+    }
+
+    [Fact]
+    public void SceneUIIgnoresAFadeWhileOneRunsAndEndsHiddenOrClearWhite()
+    {
+        EngineHost.Load("GameScene");
+        Wait(0.1f);
+        SceneUI ui = UnityEngine.Object.FindObjectOfType<SceneUI>();
+        bool black = false, ignored = false;
+        ui.FadeToBlack(() => black = true, 1);
+        ui.FadeToTransparent(() => ignored = true, 1);
+        Wait(1.1f);
+        Assert.True(black);
+        // The player's own FadeToTransparent, from 2 s to 5 s.
+        Wait(4);
+        Assert.False(ignored);
+        Assert.False(ui.fadeToBlack.activeSelf);
+        ui.FlashToTransparent(null, 0.5f);
+        Wait(0.6f);
+        Assert.False(ui.fadeToBlack.activeSelf);
+        Assert.Equal(new Color(1, 1, 1, 0), ui.fadeToBlack.GetComponent<Image>().color);
+    }
+
+    [Fact]
+    public void EffectsBobFlickerFaceTheCameraTurnScrollShadeAndFollowTheIntroCamera()
+    {
+        EngineHost.Load("GameScene");
+        Transform candle = Named("Candle").transform, flame = Named("Flame").transform, flare = Named("Effigy1").transform.Find("Flare");
+        Assert.False(Until(() => Math.Abs(candle.position.y - 1) > 0.5f || flame.localScale.y < 0.16f || flame.localScale.y > 0.2f, 3));
+        Assert.NotEqual(1f, candle.position.y);
+        candle.GetComponent<CandleBob>().candleFloats = false;
+        Vector3 held = candle.position;
+        Wait(1);
+        Assert.Equal(held, candle.position);
+
+        Assert.Equal(270, flare.rotation.eulerAngles.y, 0);
+        Turn(45);
+        Assert.Equal(315, flare.rotation.eulerAngles.y, 0);
+        Assert.True(Quaternion.Angle(Quaternion.identity, Named("Ring").transform.rotation) > 10);
+        Vector2 offset = Named("Water").GetComponent<Renderer>().material.mainTextureOffset;
+        Assert.InRange(offset.x, 5 * (Time.time - 0.021f), 5 * Time.time);
+        Wait(1);
+        Assert.True(Named("Water").GetComponent<Renderer>().material.mainTextureOffset.y > offset.y + 4.9f);
+        Color[] colors = Named("Shrine").GetComponent<MeshFilter>().sharedMesh.colors;
+        Assert.Equal(new[] { Color.blue, new Color(0.25f, 0, 0.75f), new Color(0.5f, 0, 0.5f), new Color(0.75f, 0, 0.25f) }, colors);
+
+        EngineHost.Load("IntroCutscene");
+        Wait(0.1f);
+        AssertNear(Named("Intro Camera").transform.position, Camera.main.transform.position);
     }
 }
