@@ -55,7 +55,7 @@ namespace UnityEngine
             keysDown = pressed;
             pressed = new HashSet<KeyCode>();
             float now = Time.time + deltaTime;
-            foreach (Component component in Live().Where(c => !c.started))
+            foreach (Component component in Live().Where(c => !c.started && c.gameObject.activeInHierarchy))
             {
                 component.started = true;
                 Call(component, "Start", null);

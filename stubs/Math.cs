@@ -110,11 +110,7 @@ namespace UnityEngine
             }
         }
 
-        static float Degrees(float radians)
-        {
-            float degrees = radians * 180 / MathF.PI % 360;
-            return degrees < 0 ? degrees + 360 : degrees;
-        }
+        static float Degrees(float radians) => (radians * 180 / MathF.PI + 360) % 360;
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
