@@ -83,7 +83,7 @@ namespace UnityEngine
             }
         }
 
-        static List<Component> Live() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).ToList();
+        internal static List<Component> Live() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).ToList();
 
         static void Each(string message)
         {

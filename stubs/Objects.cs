@@ -15,12 +15,11 @@ namespace UnityEngine
         // Active objects of the loaded scene only, in the order they were made.
         public static Object[] FindObjectsOfType(Type type)
         {
-            IEnumerable<GameObject> live = EngineHost.objects.Where(o => o.activeInHierarchy);
             if (type == typeof(GameObject))
             {
-                return live.ToArray<Object>();
+                return EngineHost.objects.Where(o => o.activeInHierarchy).ToArray<Object>();
             }
-            return live.SelectMany(o => o.components).Where(type.IsInstanceOfType).ToArray<Object>();
+            return EngineHost.Live().Where(type.IsInstanceOfType).ToArray<Object>();
         }
 
         public static GameObject Instantiate(GameObject original)
