@@ -49,6 +49,14 @@ public class Effigy : MonoBehaviour
 
     public void SceneReset()
     {
+        // A picked-up effigy switches its toggleWhenPickedUp objects back to how they were before.
+        if (isHeld)
+        {
+            foreach (GameObject obj in toggleWhenPickedUp)
+            {
+                obj.SetActive(!obj.activeInHierarchy);
+            }
+        }
         placed = false;
         isHeld = false;
         // spawnPosition must be assigned or this throws on every reset.

@@ -173,9 +173,11 @@ public class GameTests
         EngineHost.Load("GameScene");
         Walk(1, 0, 1.6f);
         Walk(0, 1, 1.6f);
-        Walk(-1, 0, 1.6f);
+        Walk(-1, 0, 3.2f);
+        Walk(1, 0, 1.6f);
         Walk(0, -1, 1.6f);
         Assert.True(Named("Effigy1").GetComponent<Effigy>().IsPlaced());
+        Assert.False(Named("Whisper").activeSelf);
         Catch();
         Catch();
         Catch();
@@ -190,6 +192,7 @@ public class GameTests
         Assert.Equal(Vector3.one, Player.transform.localScale);
         AssertNear(new Vector3(4, 0.5f, 0), Named("Effigy1").transform.position, 0.15f);
         Assert.False(Named("Effigy2").activeSelf);
+        Assert.True(Named("Whisper").activeSelf);
 
         Catch();
         Assert.Equal(0.7f, Player.transform.localScale.x, 3);
