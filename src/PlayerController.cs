@@ -63,7 +63,7 @@ public class PlayerController : MonoBehaviour
         startPos = transform.position;
         Vector3 angles = Camera.main.transform.rotation.eulerAngles;
         xLook = angles.y;
-        yLook = angles.x;
+        yLook = Mathf.DeltaAngle(0, angles.x);
 
         _eyes = transform.Find("Eyes");
         _flashlight = transform.Find("Flashlight");
@@ -99,7 +99,7 @@ public class PlayerController : MonoBehaviour
 
         Vector3 angles = Camera.main.transform.rotation.eulerAngles;
         xLook = angles.y;
-        yLook = angles.x;
+        yLook = Mathf.DeltaAngle(0, angles.x);
     }
 
     private Vector3 startPos;
@@ -213,7 +213,7 @@ public class PlayerController : MonoBehaviour
             Camera.main.transform.rotation = Quaternion.RotateTowards(Camera.main.transform.rotation, targetLook, 150 * Time.deltaTime);
             Vector3 angles = Camera.main.transform.rotation.eulerAngles;
             xLook = angles.y;
-            yLook = angles.x;
+            yLook = Mathf.DeltaAngle(0, angles.x);
             characterController.Move(forceForward * Time.deltaTime);
             // Look input is discarded while overridden or paused instead of piling up.
             look = Vector2.zero;

@@ -191,6 +191,12 @@ namespace UnityEngine
         public static float Sin(float f) => MathF.Sin(f);
         public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
+        // The shortest turn from current to target, in degrees from -180 to 180.
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = ((target - current) % 360 + 360) % 360;
+            return delta > 180 ? delta - 360 : delta;
+        }
     }
 
     public static class Random

@@ -112,6 +112,13 @@ public class GameTests
         Wait(0.1f);
         Assert.Equal(85, Camera.main.transform.rotation.eulerAngles.x, 1);
 
+        // A look override that ends pitched upward hands that pitch on to manual look.
+        Player.lookOverride = () => Camera.main.transform.position + new Vector3(1, 1, 0);
+        Wait(1);
+        Player.lookOverride = null;
+        Turn(0);
+        Assert.Equal(315, Camera.main.transform.rotation.eulerAngles.x, 1);
+
         Player.SendMessage("MessageDie");
         Send("OnMove", 0, 1);
         Turn(90);
