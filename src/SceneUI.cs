@@ -50,7 +50,7 @@ public class SceneUI : MonoBehaviour
     {
         fadeToBlack.SetActive(true);
         Image fade = fadeToBlack.GetComponent<Image>();
-        Color c = fade.color;
+        Color c = Color.black;
         c.a = 1;
         fade.color = c;
     }
@@ -94,8 +94,8 @@ public class SceneUI : MonoBehaviour
         do
         {
             alpha += Time.deltaTime;
-            // Only alpha changes, so the overlay keeps its current colour.
-            Color c = fade.color;
+            // Each frame sets the overlay to black, also after a flash has left it white.
+            Color c = Color.black;
             c.a = Mathf.Lerp(from, to, Mathf.Clamp(alpha / totalTime, 0f, 1f));
             fade.color = c;
 

@@ -218,6 +218,7 @@ public class GameTests
         Assert.True(Until(() => fade.gameObject.activeSelf && fade.color.r == 1 && fade.color.a > 0.5f, 1));
         Assert.True(Until(() => !spirit.activeSelf, 3));
         Assert.True(Until(() => Named("See You").activeSelf, 6));
+        Assert.Equal(Color.black, fade.color);
         Assert.False(Named("Credits").activeSelf);
         Assert.True(Until(() => Named("Credits").activeSelf, 2.5f));
         EngineHost.Press(KeyCode.R);
