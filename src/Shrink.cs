@@ -51,6 +51,7 @@ public class Shrink : MonoBehaviour
                 if (currentTransform == null)
                 {
                     _controller.lookOverride = null;
+                    return Camera.main.transform.position + Camera.main.transform.forward;
                 }
                 return currentTransform.position;
             };
