@@ -203,7 +203,7 @@ public class PlayerController : MonoBehaviour
         AnimationHints();
 
         // Gravity is applied even while the view is overridden, so the body keeps falling.
-        Vector3 forceForward = Vector3.down * gravityFactor;
+        Vector3 gravity = Vector3.down * gravityFactor;
 
         if (lookOverride != null)
         {
@@ -214,7 +214,7 @@ public class PlayerController : MonoBehaviour
             Vector3 angles = Camera.main.transform.rotation.eulerAngles;
             xLook = angles.y;
             yLook = Mathf.DeltaAngle(0, angles.x);
-            characterController.Move(forceForward * Time.deltaTime);
+            characterController.Move(gravity * Time.deltaTime);
             // Look input is discarded while overridden or paused instead of piling up.
             look = Vector2.zero;
             return;
@@ -228,14 +228,14 @@ public class PlayerController : MonoBehaviour
 
         // Camera axes are flattened to the horizontal so pitch does not slow walking. movement.y
         // drives forward and movement.x drives sideways.
-        Vector3 right = camera.transform.forward;
-        right = new Vector3(right.x, 0, right.z).normalized;
-        Vector3 up = camera.transform.right;
-        up = new Vector3(up.x, 0, up.z).normalized;
-        right *= movement.y;
-        up *= movement.x;
+        Vector3 flatForward = camera.transform.forward;
+        flatForward = new Vector3(flatForward.x, 0, flatForward.z).normalized;
+        Vector3 flatRight = camera.transform.right;
+        flatRight = new Vector3(flatRight.x, 0, flatRight.z).normalized;
+        flatForward *= movement.y;
+        flatRight *= movement.x;
 
-        Vector3 moveVec = right + up + forceForward;
+        Vector3 moveVec = flatForward + flatRight + gravity;
 
         Debug.DrawLine(camera.transform.position, camera.transform.position + playerLook, Color.red, 0.1f);
 
