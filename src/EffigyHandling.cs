@@ -44,7 +44,7 @@ public class EffigyHandling : MonoBehaviour
     {
         // Inactive effigies are not found, so this counts only active ones; it is true when every
         // active effigy reports placed.
-        return Enumerable.Count(FindObjectsOfType<Effigy>().ToList().Where(obj => !obj.IsPlaced())) == 0;
+        return FindObjectsOfType<Effigy>().Count(obj => !obj.IsPlaced()) == 0;
     }
 
     public static Vector3 xz(Vector3 input)

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
@@ -189,7 +188,7 @@ public class PlayerController : MonoBehaviour
         // Iterates a snapshot of all objects. Broadcasting from roots reaches each object once
         // through its hierarchy, including this player and its Shrink. Objects without SceneReset
         // are skipped silently.
-        foreach (GameObject root in FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().ToList())
+        foreach (GameObject root in FindObjectsOfType<GameObject>())
         {
             if (root.transform == root.transform.root)
             {

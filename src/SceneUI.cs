@@ -49,10 +49,7 @@ public class SceneUI : MonoBehaviour
     public void FullBlack()
     {
         fadeToBlack.SetActive(true);
-        Image fade = fadeToBlack.GetComponent<Image>();
-        Color c = Color.black;
-        c.a = 1;
-        fade.color = c;
+        fadeToBlack.GetComponent<Image>().color = Color.black;
     }
 
     public void FadeToTransparent(OnFadeComplete onComplete, float totalTime)
