@@ -84,21 +84,20 @@ public class SceneUI : MonoBehaviour
         fadeToBlack.SetActive(true);
         Image fade = fadeToBlack.GetComponent<Image>();
 
-        // Holds elapsed seconds, not opacity. For example, with totalTime 2, after 0.5 s a fade
-        // from 1 to 0 sets alpha 0.75.
-        float alpha = 0;
+        // For example, with totalTime 2, after 0.5 s a fade from 1 to 0 sets alpha 0.75.
+        float elapsed = 0;
 
         do
         {
-            alpha += Time.deltaTime;
+            elapsed += Time.deltaTime;
             // Each frame sets the overlay to black, also after a flash has left it white.
             Color c = Color.black;
-            c.a = Mathf.Lerp(from, to, Mathf.Clamp(alpha / totalTime, 0f, 1f));
+            c.a = Mathf.Lerp(from, to, Mathf.Clamp(elapsed / totalTime, 0f, 1f));
             fade.color = c;
 
             // With totalTime zero or less, this ends on the first pass at the target value without
             // waiting a frame.
-            if (alpha >= totalTime)
+            if (elapsed >= totalTime)
                 break;
 
             yield return null;
@@ -116,17 +115,17 @@ public class SceneUI : MonoBehaviour
         fadeToBlack.SetActive(true);
         Image fade = fadeToBlack.GetComponent<Image>();
 
-        float alpha = 0;
+        float elapsed = 0;
 
         do
         {
-            alpha += Time.deltaTime;
+            elapsed += Time.deltaTime;
             // Each frame forces the overlay to white, so it ends as clear white.
             Color c = Color.white;
-            c.a = Mathf.Lerp(from, to, Mathf.Clamp(alpha / totalTime, 0f, 1f));
+            c.a = Mathf.Lerp(from, to, Mathf.Clamp(elapsed / totalTime, 0f, 1f));
             fade.color = c;
 
-            if (alpha >= totalTime)
+            if (elapsed >= totalTime)
                 break;
 
             yield return null;
