@@ -55,17 +55,17 @@ public class NastySpawner : MonoBehaviour
 
             Vector3 startpos = Camera.main.transform.position;
             Vector3 dir = transform.position - Camera.main.transform.position;
-            RaycastHit[] x = Physics.RaycastAll(startpos, dir.normalized, Vector3.Distance(transform.position, Camera.main.transform.position), layermask);
+            RaycastHit[] hits = Physics.RaycastAll(startpos, dir.normalized, Vector3.Distance(transform.position, Camera.main.transform.position), layermask);
             // every collider that we hit now must have the same root. If its the boy, then that wont matter. Else, no line of sight
-            bool flag = true;
-            foreach (RaycastHit hit in x)
+            bool lineOfSight = true;
+            foreach (RaycastHit hit in hits)
             {
                 if (hit.transform.root != transform.root)
                 {
-                    flag = false;
+                    lineOfSight = false;
                 }
             }
-            if (flag)
+            if (lineOfSight)
             {
                 Debug.DrawLine(Camera.main.transform.position, transform.position, Color.green, 0.1f);
                 return true;
