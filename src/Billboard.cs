@@ -16,7 +16,7 @@ public class Billboard : MonoBehaviour
         // instead of tilting with camera pitch.
         Vector3 direction = Camera.main.transform.forward * -1;
         // project on to xz plane
-        direction = Vector3.ProjectOnPlane(direction, new Vector3(0, 1, 0)).normalized;
+        direction = Vector3.ProjectOnPlane(direction, Vector3.up).normalized;
 
         Debug.DrawLine(transform.position, transform.position + direction, Color.green, 0.1f);
         transform.rotation = Quaternion.LookRotation(direction, Vector3.up);
