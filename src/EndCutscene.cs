@@ -31,10 +31,10 @@ public class EndCutscene : MonoBehaviour
         }
 
         // Over 2 seconds shake grows by half of elapsed time, ending near 1.0 units.
-        float addShake = 2f;
-        while(addShake > 0)
+        float shakeTime = 2f;
+        while(shakeTime > 0)
         {
-            addShake -= Time.deltaTime;
+            shakeTime -= Time.deltaTime;
             _float.AddShake(Time.deltaTime * 0.5f);
             yield return null;
         }
